@@ -12,6 +12,7 @@ namespace BailoutExtreme
     {
         ContentManager content;
         Texture2D backgroundTexture;
+        protected string textureName = "sign";
 
         public BackgroundScreenMainMenu()
         {
@@ -28,7 +29,7 @@ namespace BailoutExtreme
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
 
-            backgroundTexture = content.Load<Texture2D>("sign");
+            backgroundTexture = content.Load<Texture2D>(textureName);
         }
 
 

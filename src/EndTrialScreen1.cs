@@ -24,6 +24,8 @@ namespace BailoutExtreme
         
         Texture2D backgroundTexture;
 
+        protected string promo = "promo1";
+
         #endregion
 
         #region LoadContent and UnloadContent        
@@ -38,7 +40,7 @@ namespace BailoutExtreme
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
 
-            backgroundTexture = content.Load<Texture2D>("promo1");
+            backgroundTexture = content.Load<Texture2D>(promo);
         }
 
 

@@ -476,7 +476,7 @@ namespace BailoutExtreme
                 {
 
                     ScreenManager.AddScreen(new BuyUpgradesScreen(curPlayer, gameplay, curSafe), ControllingPlayer);
-                    ScreenManager.AddScreen(new HighScoresMessageBox("Now Entering Store"), ControllingPlayer);
+                    ScreenManager.AddScreen(new MessageBoxScreen("Now Entering Store"), ControllingPlayer);
 
                     //clean all
                     Moneys.Clear();
@@ -707,7 +707,7 @@ namespace BailoutExtreme
                 HS = false;
                 var goodjob="New High Score!";
                 ScreenManager.AddScreen(new GameOverMenuScreen(deathby), ControllingPlayer);
-                ScreenManager.AddScreen(new HighScoresMessageBox(goodjob, false), ControllingPlayer);
+                ScreenManager.AddScreen(new MessageBoxScreen(goodjob, false), ControllingPlayer);
                    
             }
             else
@@ -786,7 +786,7 @@ namespace BailoutExtreme
                 for (int i = 0; i < (curPlayer.thisWallet.ThisWallet.Count); i++)
                 {
                     Texture2D ThisMon = billslot;
-                    if (curPlayer.thisWallet.ThisWallet[i] == MoneyType.Bills)
+                    if (curPlayer.thisWallet.ThisWallet[i] == MoneyType.Bill)
                     {
                        ThisMon = billslot;
                     }

@@ -50,6 +50,7 @@ namespace BailoutExtreme
 
             // Add entries to the menu.
             MenuEntries.Add(_startGameMenuEntry);
+            MenuEntries.Add(_clearMenuEntry);
         }
 
 

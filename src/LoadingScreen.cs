@@ -153,7 +153,7 @@ namespace BailoutExtreme
                 // amount of time for which the loading screen has existed (which
                 // will jump rather abruptly when the previous screens finish
                 // transitioning off, thus causing flickering).
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 spriteBatch.Begin();
                 spriteBatch.DrawString(font, "Loading...", textPosition, color);

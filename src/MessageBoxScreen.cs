@@ -147,7 +147,7 @@ namespace BailoutExtreme
             // plus 64 and the height is the text height plus 32.
             Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - hPad, (int)textPosition.Y - vPad, (int)textSize.X + hPad * 2, (int)textSize.Y + vPad * 2);
             // Alpha follows the transition, so the box and text fade together.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             spriteBatch.Begin();
 

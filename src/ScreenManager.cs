@@ -145,7 +145,7 @@ namespace BailoutExtreme
 
             // IsRepeating is off, so this handler restarts or advances the music whenever a song
             // ends.
-            MediaPlayer.ActiveSongChanged += new EventHandler(MediaPlayer_ActiveSongChanged);
+            MediaPlayer.ActiveSongChanged += new EventHandler<EventArgs>(MediaPlayer_ActiveSongChanged);
 
             // Tell each of the screens to load their content.
             foreach (GameScreen screen in screens)

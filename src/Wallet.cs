@@ -5,16 +5,6 @@ using System.Linq;
 namespace BailoutExtreme
 {
     /// <summary>
-    /// Handles Coins Purchasable
-    /// </summary>
-    public enum MoneyType
-    {
-        Paper,
-        Coins,
-        Gold,
-    }
-
-    /// <summary>
     /// Handles The Money and Bonuses
     /// </summary>
     public class Wallet
@@ -123,7 +113,7 @@ namespace BailoutExtreme
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    if (InWallet[checkingCountStart] == MoneyType.Paper)
+                    if (InWallet[checkingCountStart] == MoneyType.Bill)
                     {
                         paper++;
                     }
@@ -176,7 +166,7 @@ namespace BailoutExtreme
             int updatedamount;
 
             // Per-item values are 6, 12 and 20; any other value is worth 0.
-            if (thistype == MoneyType.Paper)
+            if (thistype == MoneyType.Bill)
             {
                 updatedamount = 6;
             }

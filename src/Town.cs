@@ -1,0 +1,9 @@
+namespace BailoutExtreme
+{
+    /// <summary>
+    /// The player's town; nothing reads from it yet.
+    /// </summary>
+    public class Town
+    {
+    }
+}
