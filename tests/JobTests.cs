@@ -18,9 +18,9 @@ namespace BailoutExtreme.Tests
     /// </summary>
     public class JobTests
     {
-        public static string SaveFile = Path.Combine(GameHost.SaveFolder, "BailoutExtreme", "highscores.sav");
+        internal static string SaveFile = Path.Combine(GameHost.SaveFolder, "BailoutExtreme", "highscores.sav");
 
-        public static void DeleteSave()
+        internal static void DeleteSave()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(SaveFile));
             File.Delete(SaveFile);
