@@ -96,7 +96,7 @@ namespace BailoutExtreme
             int width = (int)(fallAnimation.FrameWidth * 0.2);
             int left = (fallAnimation.FrameWidth - width) / 2;
             int height = (int)(fallAnimation.FrameHeight * 0.2);
-            int top = (int)(fallAnimation.FrameHeight - height * 0.3f);
+            int top = fallAnimation.FrameHeight - height;
             localBounds = new Rectangle(left, top, width, height);
         }
 

@@ -101,6 +101,7 @@ namespace BailoutExtreme
                     if (Guys[i].MoneyPos.Y > 3000)
                     {
                         Guys.RemoveAt(i);
+                        i--;
                     }
                 }
             }

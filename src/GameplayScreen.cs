@@ -63,6 +63,14 @@ namespace BailoutExtreme
         #region needed for saving highscores
         static void SaveHighScores()
         {
+            // A cancelled device selector or a failed load leaves the table unset, so the score
+            // is ranked against the default table instead.
+            if (highScores.Values == null)
+            {
+                highScores.PlayerNames = new List<string> { "Roger", "Frank", "George", "Suzie", "FatGirl23" };
+                highScores.Values = new List<int> { 10, 20, 30, 40, 50 };
+            }
+
             // Walks the five-entry table from the highest slot down, so the score lands just above
             // the first entry it beats. The table is kept in ascending order, with index 4 holding
             // the top score.
@@ -499,8 +507,8 @@ namespace BailoutExtreme
                     }
                 }
 
-                // RemoveAt inside a loop that counts upward skips the item that follows a removed
-                // one; that item is simply handled next frame.
+                // After a RemoveAt the index steps back, so the item that moves into its slot is
+                // still handled this frame.
                 for (k = 0; k < Moneys.Count; k++)
                 {
                     if (Moneys[k] != null)
@@ -512,6 +520,7 @@ namespace BailoutExtreme
                             // when raiders spawn.
                             FallenMoney += Moneys[k].Points;
                             Moneys.RemoveAt(k);
+                            k--;
                         }
                         else
                         {
@@ -522,6 +531,7 @@ namespace BailoutExtreme
                             {
                                 curPlayer.thisWallet.AddtoWallet(Moneys[k].ThisMoney);
                                 Moneys.RemoveAt(k);
+                                k--;
                             }
 
                         }
@@ -544,6 +554,7 @@ namespace BailoutExtreme
                         if (Guys[l].MoneyPos.Y > 3000)
                         {
                             Guys.RemoveAt(l);
+                            l--;
                         }
                         else
                         {
@@ -556,6 +567,7 @@ namespace BailoutExtreme
                                 {
                                     curPlayer.HurtPlayer(Guys[l].HurtAmount);
                                     Guys.RemoveAt(l);
+                                    l--;
                                 }
 
                                 if (!curPlayer.PlayerAlive)
@@ -600,9 +612,8 @@ namespace BailoutExtreme
                         if (TheHomeless[n].atSafe)
                         {
                             TheHomeless[n].infrontofsafe += elapsedtime;
-                            // Because infrontofsafe is reset to zero straight away, the safe loses
-                            // 100 life on every frame a raider spends at it.
-                            if (TheHomeless[n].infrontofsafe > TimeSpan.FromSeconds(0))
+                            // The safe loses 100 life for every second a raider spends at it.
+                            if (TheHomeless[n].infrontofsafe > TimeSpan.FromSeconds(1))
                             {
                                 curSafe.SafeLife = curSafe.SafeLife - 100;
                                 TheHomeless[n].infrontofsafe = TimeSpan.FromSeconds(0);
@@ -617,6 +628,7 @@ namespace BailoutExtreme
                         if (TheHomeless[n].deathfinished == true)
                         {
                             TheHomeless.RemoveAt(n);
+                            n--;
                         }
                     }
                 }
@@ -646,6 +658,7 @@ namespace BailoutExtreme
                         if (BonusBlocks[q].MoneyPos.Y > 3000)
                         {
                             BonusBlocks.RemoveAt(q);
+                            q--;
                         }
                         else
                         {
@@ -671,6 +684,7 @@ namespace BailoutExtreme
                                         }
                                     }
                                     BonusBlocks.RemoveAt(q);
+                                    q--;
                             }
                         }
                     }

@@ -58,12 +58,11 @@ namespace BailoutExtreme
 
         void QuitGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            // Changes this screen's own index as well as the one passed on. Going below 0 leaves
+            // Only the new page gets the lower index; this page keeps its own. Going below 0 leaves
             // for the main menu.
-            theIndex--;
-            if (theIndex >= 0)
+            if (theIndex - 1 >= 0)
             {
-                ScreenManager.AddScreen(new HowToMenuScreen(theIndex), e.PlayerIndex);
+                ScreenManager.AddScreen(new HowToMenuScreen(theIndex - 1), e.PlayerIndex);
                 SetMenuEntryText();
                  
                 
@@ -77,11 +76,10 @@ namespace BailoutExtreme
         }
         void NewGameSelected(object sender, PlayerIndexEventArgs e)
         {
-            theIndex++;
             // Pages run 0 to 5; pressing Next on page 5 loads the main menu.
-            if (theIndex < 6)
+            if (theIndex + 1 < 6)
             {
-                ScreenManager.AddScreen(new HowToMenuScreen(theIndex), e.PlayerIndex);
+                ScreenManager.AddScreen(new HowToMenuScreen(theIndex + 1), e.PlayerIndex);
                 SetMenuEntryText();
             }
             else

@@ -134,8 +134,8 @@ namespace BailoutExtreme
 
                     using (StorageContainer container = BailoutExtreme.device.OpenContainer("BailoutExtreme"))
                     {
-                        // Any exception while opening or reading is swallowed by the empty catch.
-                        // ready then stays false and no screen opens.
+                        // Any exception while opening or reading is caught below, which shows
+                        // the default table.
                         highScores = new High_Score();
                         // Get the path of the save game.
                         string filename = Path.Combine(container.Path, "highscores.sav");
@@ -178,6 +178,10 @@ namespace BailoutExtreme
                 }
                 catch
                 {
+                    // An unreadable save shows the default table instead.
+                    highScores.PlayerNames = new List<string> { "Roger", "Frank", "George", "Suzie", "FatGirl23" };
+                    highScores.Values = new List<int> { 10, 20, 30, 40, 50 };
+                    ready = true;
                 }
             }
         }
@@ -340,6 +344,7 @@ namespace BailoutExtreme
                     if (Moneys[i].MoneyPos.Y > 1000)
                     {
                         Moneys.RemoveAt(i);
+                        i--;
                     }
                 }
             }

@@ -395,7 +395,7 @@ namespace BailoutExtreme
 
             spriteBatch.Draw(blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0x00, 0x00, 0x00,0x00));
+                             new Color(0x00, 0x00, 0x00,alpha));
 
             spriteBatch.End();
         }

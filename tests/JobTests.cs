@@ -31,6 +31,17 @@ namespace BailoutExtreme.Tests
             return box.Field<string>("message").Split('\n')[0];
         }
 
+        /// <summary>
+        /// The colour that covers most of the next drawn frame.
+        /// </summary>
+        static Color MostDrawn(ScreenManager m)
+        {
+            m.Step();
+            Color[] pixels = new Color[m.GraphicsDevice.PresentationParameters.BackBufferWidth * m.GraphicsDevice.PresentationParameters.BackBufferHeight];
+            m.GraphicsDevice.GetBackBufferData(pixels);
+            return pixels.GroupBy(p => p).OrderByDescending(g => g.Count()).First().Key;
+        }
+
         static string Printed(Action act)
         {
             TextWriter console = Console.Out;
@@ -204,6 +215,8 @@ namespace BailoutExtreme.Tests
             GameHost.Run(m =>
             {
                 DeleteSave();
+                // An unreadable save: the score is ranked against the default table.
+                File.WriteAllText(SaveFile, "not a table");
                 GameplayScreen round = m.StartRound();
                 Player player = round.Player();
                 player.Invincibletime = TimeSpan.Zero;
@@ -360,8 +373,12 @@ namespace BailoutExtreme.Tests
             GameHost.Run(m =>
             {
                 m.ToMainMenu();
+                Color menu = MostDrawn(m);
                 m.Choose("Exit");
                 Assert.Equal("Bailing Out?", Message(m.Settle<MessageBoxScreen>()));
+                // The box darkens the menu beneath it to a third.
+                Color beneath = MostDrawn(m);
+                Assert.InRange(beneath.R + beneath.G + beneath.B, (menu.R + menu.G + menu.B) / 3 - 3, (menu.R + menu.G + menu.B) / 3 + 3);
                 Assert.False(m.Game.Field<bool>("_shouldExit"));
                 m.Press(Keys.Enter);
                 Assert.True(m.Game.Field<bool>("_shouldExit"));

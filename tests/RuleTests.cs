@@ -119,8 +119,10 @@ namespace BailoutExtreme.Tests
                 round.Field<IList>("TheHomeless").Add(raider);
                 m.Step();
                 Assert.True(raider.atSafe);
+                Assert.Equal(100, round.Safe().SafeLife);
+                m.Step(20);
                 Assert.Equal(0, round.Safe().SafeLife);
-                m.Step();
+                m.Step(21);
                 Assert.Equal(1, m.Top().Field<int>("deathby"));
             });
         }
