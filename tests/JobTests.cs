@@ -37,7 +37,7 @@ namespace BailoutExtreme.Tests
         static Color MostDrawn(ScreenManager m)
         {
             m.Step();
-            Color[] pixels = new Color[m.GraphicsDevice.PresentationParameters.BackBufferWidth * m.GraphicsDevice.PresentationParameters.BackBufferHeight];
+            Color[] pixels = new Color[m.GraphicsDevice.Viewport.Width * m.GraphicsDevice.Viewport.Height];
             m.GraphicsDevice.GetBackBufferData(pixels);
             return pixels.GroupBy(p => p).OrderByDescending(g => g.Count()).First().Key;
         }
@@ -378,7 +378,8 @@ namespace BailoutExtreme.Tests
                 Assert.Equal("Bailing Out?", Message(m.Settle<MessageBoxScreen>()));
                 // The box darkens the menu beneath it to a third.
                 Color beneath = MostDrawn(m);
-                Assert.InRange(beneath.R + beneath.G + beneath.B, (menu.R + menu.G + menu.B) / 3 - 3, (menu.R + menu.G + menu.B) / 3 + 3);
+                int third = (menu.R + menu.G + menu.B) / 3;
+                Assert.InRange(beneath.R + beneath.G + beneath.B, third - 3, third + 3);
                 Assert.False(m.Game.Field<bool>("_shouldExit"));
                 m.Press(Keys.Enter);
                 Assert.True(m.Game.Field<bool>("_shouldExit"));
