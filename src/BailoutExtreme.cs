@@ -18,7 +18,7 @@ namespace BailoutExtreme
 
         public static Random Random = new Random();
 
-        public GraphicsDeviceManager thisgraphdevice;
+        public GraphicsDeviceManager graphics;
 
         ScreenManager screenManager;
 
@@ -26,9 +26,9 @@ namespace BailoutExtreme
         {
             Thisgame = this;
 
-            thisgraphdevice = new GraphicsDeviceManager(this);
-            thisgraphdevice.PreferredBackBufferWidth = 1280;
-            thisgraphdevice.PreferredBackBufferHeight = 720;
+            graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferHeight = 720;
 
             Content.RootDirectory = "Content";
 
@@ -47,7 +47,7 @@ namespace BailoutExtreme
         /// <summary>
         /// The title-safe area, shrunk about its centre to the given fraction (1 is the whole area).
         /// </summary>
-        public static Rectangle RandomBetween2(float fraction)
+        public static Rectangle GetTitleSafeArea(float fraction)
         {
             Rectangle safeArea = Thisgame.GraphicsDevice.Viewport.TitleSafeArea;
             int width = (int)(safeArea.Width * fraction);

@@ -275,7 +275,7 @@ namespace BailoutExtreme
 
             spriteBatch.Begin();            
 
-            Rectangle titleSafeArea = BailoutExtreme.RandomBetween2(1);
+            Rectangle titleSafeArea = BailoutExtreme.GetTitleSafeArea(1);
 
             Vector2 hudLocation = new Vector2(titleSafeArea.X, titleSafeArea.Y);
             Vector2 center = new Vector2(titleSafeArea.X + titleSafeArea.Width / 2,

@@ -278,8 +278,8 @@ namespace BailoutExtreme
 
             thisgame = BailoutExtreme.Thisgame;
             componets = new GameComponentCollection();
-            graphics = thisgame.thisgraphdevice;
-            titleSafeArea = BailoutExtreme.RandomBetween2(1f);
+            graphics = thisgame.graphics;
+            titleSafeArea = BailoutExtreme.GetTitleSafeArea(1f);
         }
 
         private int randomNumber(int min, int max)

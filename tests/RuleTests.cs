@@ -75,7 +75,7 @@ namespace BailoutExtreme.Tests
         {
             GameHost.Run(m =>
             {
-                Player player = new Player(BailoutExtreme.RandomBetween2(1), m.content);
+                Player player = new Player(BailoutExtreme.GetTitleSafeArea(1), m.content);
                 player.HasArmor = true;
                 player.HurtPlayer(1);
                 Assert.True(player.PlayerAlive);
@@ -164,7 +164,7 @@ namespace BailoutExtreme.Tests
         {
             GameHost.Run(m =>
             {
-                Player player = new Player(BailoutExtreme.RandomBetween2(1), m.content);
+                Player player = new Player(BailoutExtreme.GetTitleSafeArea(1), m.content);
                 Safe safe = new Safe(m.content, new Vector2(80, 604));
                 safe.Points = 1000;
                 m.AddScreen(new BuyUpgradesScreen(player, TimeSpan.Zero, safe), PlayerIndex.One);
