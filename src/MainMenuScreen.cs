@@ -22,13 +22,13 @@ namespace BailoutExtreme
         //Menu Entries
         float aTimer = 0f;
 
-        MenuEntry favoriteDrinksMenuEntry;
+        MenuEntry highScoresMenuEntry;
         MenuEntry buyMenuEntry;
         MenuEntry optionsMenuEntry;
         MenuEntry howtoMenuEntry;
         MenuEntry exitMenuEntry;
         MenuEntry creditsMenuEntry;
-        MenuEntry searchDrinksMenuEntry;
+        MenuEntry playGameMenuEntry;
         MenuEntry tellAFriendMenuEntry;
 
         bool CheckGameBought;
@@ -57,28 +57,28 @@ namespace BailoutExtreme
         {
             Vector2 vector = new Vector2(150f, 50f);
             //Entries
-            favoriteDrinksMenuEntry = new MenuEntry("High Scores", vector, "red", "white");
+            highScoresMenuEntry = new MenuEntry("High Scores", vector, "red", "white");
             buyMenuEntry = new MenuEntry("Buy!!!!", vector, "yellow", "blue");
             optionsMenuEntry = new MenuEntry("Options", vector, "red", "white");
             exitMenuEntry = new MenuEntry("Exit", vector, "red", "white");
             creditsMenuEntry = new MenuEntry("Credits", vector, "red", "white");
-            searchDrinksMenuEntry = new MenuEntry("Play Game", vector, "red", "white");
+            playGameMenuEntry = new MenuEntry("Play Game", vector, "red", "white");
             howtoMenuEntry = new MenuEntry("How to Play", vector, "red", "white");
             tellAFriendMenuEntry = new MenuEntry("Tell a Friend!", vector, "red", "white");
 
             //Hook up menu event handlers.
-            favoriteDrinksMenuEntry.Selected += favoriteDrinksMenuEntrySelected;
+            highScoresMenuEntry.Selected += highScoresMenuEntrySelected;
             buyMenuEntry.Selected += buyMenuEntrySelected;
             optionsMenuEntry.Selected += OptionsMenuEntrySelected;
             exitMenuEntry.Selected += OnCancel;
             creditsMenuEntry.Selected += CreditsMenuEntrySelected;
-            searchDrinksMenuEntry.Selected += searchDrinksMenuEntrySelected;
-            howtoMenuEntry.Selected += howtoMenuEnterySelected;
+            playGameMenuEntry.Selected += playGameMenuEntrySelected;
+            howtoMenuEntry.Selected += howtoMenuEntrySelected;
             tellAFriendMenuEntry.Selected += tellAFriend;
 
             //Add menu entries to screens.
-            MenuEntries.Add(searchDrinksMenuEntry);
-                MenuEntries.Add(favoriteDrinksMenuEntry);
+            MenuEntries.Add(playGameMenuEntry);
+                MenuEntries.Add(highScoresMenuEntry);
                 MenuEntries.Add(howtoMenuEntry);
                 MenuEntries.Add(optionsMenuEntry);
                 MenuEntries.Add(creditsMenuEntry);
@@ -204,7 +204,7 @@ namespace BailoutExtreme
             if (Guide.IsTrialMode)
             {
                 MenuEntries.Add(buyMenuEntry);
-                favoriteDrinksMenuEntry.Text = ("High Scores");
+                highScoresMenuEntry.Text = ("High Scores");
                 buyMenuEntry.Text = ("BUY THIS ROCKIN' GAME!!");
                 optionsMenuEntry.Text = ("Options");
                 exitMenuEntry.Text = ("Exit");
@@ -212,7 +212,7 @@ namespace BailoutExtreme
             }
             else
             {
-                favoriteDrinksMenuEntry.Text = ("High Scores");
+                highScoresMenuEntry.Text = ("High Scores");
                 optionsMenuEntry.Text = ("Options");
                 exitMenuEntry.Text = ("Exit");
                 creditsMenuEntry.Text = ("Credits");
@@ -227,7 +227,7 @@ namespace BailoutExtreme
             Guide.ShowComposeMessage(e.PlayerIndex, message, null);
         }
 
-        void searchDrinksMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void playGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // TimesPlayed is shared with the game-over screen's New Game. Only the start that
             // brings it to exactly 3 passes true as the last GameplayScreen argument; every other
@@ -239,8 +239,7 @@ namespace BailoutExtreme
             }
             else
             {
-                PlayerIndex newPlayerIndex = e.PlayerIndex;
-                LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new BackgroundScreen(), new GameplayScreen(null, new TimeSpan(), null, newPlayerIndex, false));
+                LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new BackgroundScreen(), new GameplayScreen(null, new TimeSpan(), null, e.PlayerIndex, false));
             }
         }
 
@@ -250,7 +249,7 @@ namespace BailoutExtreme
 
         }
 
-        void favoriteDrinksMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void highScoresMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             MainMenuScreen.loadHighScores();
         }
@@ -289,7 +288,7 @@ namespace BailoutExtreme
             LoadingScreen.Load(ScreenManager, false, e.PlayerIndex, new BackgroundScreen(), new OptionsMenuScreen());
         }
 
-        void howtoMenuEnterySelected(object sender, PlayerIndexEventArgs e)
+        void howtoMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             ScreenManager.AddScreen(new HowToMenuScreen(0), e.PlayerIndex);
         }
