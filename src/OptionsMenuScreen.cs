@@ -16,13 +16,13 @@ namespace BailoutExtreme
         /// Each entry is a volume step; its index times 20 gives a percentage, so 0 is silent and 5
         /// is full volume.
         /// </summary>
-        static string[] languages = { "0", "1", "2", "3", "4", "5" };
+        static string[] volumes = { "0", "1", "2", "3", "4", "5" };
         /// <summary>
         /// Starts at the last step, matching a maximum music volume of 1.0.
         /// </summary>
-        static int currentLanguage = 5;
+        static int currentVolume = 5;
 
-        MenuEntry languageMenuEntry;
+        MenuEntry volumeMenuEntry;
 
 
         enum Ungulate
@@ -46,16 +46,16 @@ namespace BailoutExtreme
             // Create our menu entries.
    
             Vector2 menupos = new Vector2(100, 0);
-            languageMenuEntry = new MenuEntry(string.Empty, menupos, "red", "white");
+            volumeMenuEntry = new MenuEntry(string.Empty, menupos, "red", "white");
             
             SetMenuEntryText();
 
             MenuEntry backMenuEntry = new MenuEntry("Back", menupos, "red", "white");
 
-            languageMenuEntry.Selected += LanguageMenuEntrySelected;
+            volumeMenuEntry.Selected += VolumeMenuEntrySelected;
             backMenuEntry.Selected += BackToMain;
 
-            MenuEntries.Add(languageMenuEntry);
+            MenuEntries.Add(volumeMenuEntry);
             MenuEntries.Add(backMenuEntry);
         }
 
@@ -65,7 +65,7 @@ namespace BailoutExtreme
         /// </summary>
         void SetMenuEntryText()
         {
-            languageMenuEntry.Text = "Volume: " + languages[currentLanguage];
+            volumeMenuEntry.Text = "Volume: " + volumes[currentVolume];
         }
 
         #endregion
@@ -83,13 +83,13 @@ namespace BailoutExtreme
         /// <summary>
         /// Event handler for when the volume menu entry is selected.
         /// </summary>
-        void LanguageMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void VolumeMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // Wraps from 5 back to 0, so repeated selection cycles through all six steps.
-            currentLanguage = (currentLanguage + 1) % languages.Length;
+            currentVolume = (currentVolume + 1) % volumes.Length;
             // Maps the step to 0..1, for example step 3 gives 3 * 20 / 100 = 0.6; the float cast
             // keeps this from being integer division.
-            ScreenManager.musicMaxVolume = ((float)currentLanguage * 20) / 100;
+            ScreenManager.musicMaxVolume = ((float)currentVolume * 20) / 100;
             SetMenuEntryText();
         }
 
