@@ -12,32 +12,32 @@ namespace BailoutExtreme
     /// </summary>
     class HowToMenuScreen : MenuScreen
     {
-        int theIndex;
+        int pageIndex;
         private Texture2D background;
         SpriteBatch spriteBatch;
         ContentManager content;
         
-        MenuEntry resumeGameMenuEntry;
-        MenuEntry quitGameMenuEntry;
+        MenuEntry nextMenuEntry;
+        MenuEntry previousMenuEntry;
 
         public HowToMenuScreen(int screenindex)
             : base("")
         {
             // A popup does not mark the screens beneath it as covered in ScreenManager.Update.
             IsPopup = true;
-            theIndex = screenindex;
+            pageIndex = screenindex;
             // Create our menu entries.
-            Vector2 _toMenuEntryPosition = new Vector2(100, 50);
-            resumeGameMenuEntry = new MenuEntry("Next", _toMenuEntryPosition,"red","white");
-            quitGameMenuEntry = new MenuEntry("Back To Main Menu",_toMenuEntryPosition,"red","white");
+            Vector2 menuEntryPosition = new Vector2(100, 50);
+            nextMenuEntry = new MenuEntry("Next", menuEntryPosition,"red","white");
+            previousMenuEntry = new MenuEntry("Back To Main Menu",menuEntryPosition,"red","white");
 
             
 
-            resumeGameMenuEntry.Selected += NewGameSelected;
-            quitGameMenuEntry.Selected += QuitGameMenuEntrySelected;
+            nextMenuEntry.Selected += NextMenuEntrySelected;
+            previousMenuEntry.Selected += PreviousMenuEntrySelected;
 
-            MenuEntries.Add(resumeGameMenuEntry);
-            MenuEntries.Add(quitGameMenuEntry);
+            MenuEntries.Add(nextMenuEntry);
+            MenuEntries.Add(previousMenuEntry);
             SetMenuEntryText();
 
 
@@ -46,23 +46,23 @@ namespace BailoutExtreme
 
         void SetMenuEntryText()
         {
-            if (theIndex == 0)
+            if (pageIndex == 0)
             {
-                quitGameMenuEntry.Text = "Back To Main Menu";
+                previousMenuEntry.Text = "Back To Main Menu";
             }
             else
             {
-                quitGameMenuEntry.Text = "Previous";
+                previousMenuEntry.Text = "Previous";
             }
         }
 
-        void QuitGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
+        void PreviousMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // Only the new page gets the lower index; this page keeps its own. Going below 0 leaves
             // for the main menu.
-            if (theIndex - 1 >= 0)
+            if (pageIndex - 1 >= 0)
             {
-                ScreenManager.AddScreen(new HowToMenuScreen(theIndex - 1), e.PlayerIndex);
+                ScreenManager.AddScreen(new HowToMenuScreen(pageIndex - 1), e.PlayerIndex);
                 SetMenuEntryText();
                  
                 
@@ -74,12 +74,12 @@ namespace BailoutExtreme
                                 new MainMenuScreen());
             }
         }
-        void NewGameSelected(object sender, PlayerIndexEventArgs e)
+        void NextMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // Pages run 0 to 5; pressing Next on page 5 loads the main menu.
-            if (theIndex + 1 < 6)
+            if (pageIndex + 1 < 6)
             {
-                ScreenManager.AddScreen(new HowToMenuScreen(theIndex + 1), e.PlayerIndex);
+                ScreenManager.AddScreen(new HowToMenuScreen(pageIndex + 1), e.PlayerIndex);
                 SetMenuEntryText();
             }
             else
@@ -113,29 +113,29 @@ namespace BailoutExtreme
             if (content == null)
                 content = ScreenManager.content;
 
-            if (theIndex == 0){
+            if (pageIndex == 0){
                 background = content.Load<Texture2D>("howto1");
 
             }
-            else if (theIndex == 1){
+            else if (pageIndex == 1){
                 background = content.Load<Texture2D>("howto2");
             }
-            else if (theIndex == 2) {
+            else if (pageIndex == 2) {
 
                 background = content.Load<Texture2D>("howto3");
             }
-            else if (theIndex == 3)
+            else if (pageIndex == 3)
             {
                 // Page 3 shows howto6, and pages 4 and 5 show howto4 and howto5, so page order
                 // differs from the asset numbers.
                 background = content.Load<Texture2D>("howto6");
 
             }
-            else if (theIndex == 4)
+            else if (pageIndex == 4)
             {
                 background = content.Load<Texture2D>("howto4");
             }
-            else if (theIndex == 5)
+            else if (pageIndex == 5)
             {
                 background = content.Load<Texture2D>("howto5");
             }
