@@ -41,16 +41,16 @@ namespace BailoutExtreme
             Vector2 menuEntryPosition = new Vector2(620, 450);
 
             // Create our menu entries.
-            MenuEntry _startGameMenuEntry = new MenuEntry("Back",menuEntryPosition, "red", "white");
-            MenuEntry _clearMenuEntry = new MenuEntry("Clear High Scores", new Vector2(485,450), "red", "white");
+            MenuEntry backMenuEntry = new MenuEntry("Back",menuEntryPosition, "red", "white");
+            MenuEntry clearMenuEntry = new MenuEntry("Clear High Scores", new Vector2(485,450), "red", "white");
 
             // Hook up menu event handlers.
-            _startGameMenuEntry.Selected += BackToMain;
-            _clearMenuEntry.Selected += ClearMenuEntrySelected;
+            backMenuEntry.Selected += BackToMain;
+            clearMenuEntry.Selected += ClearMenuEntrySelected;
 
             // Add entries to the menu.
-            MenuEntries.Add(_startGameMenuEntry);
-            MenuEntries.Add(_clearMenuEntry);
+            MenuEntries.Add(backMenuEntry);
+            MenuEntries.Add(clearMenuEntry);
         }
 
 
@@ -115,9 +115,9 @@ namespace BailoutExtreme
                             {
                                 using (FileStream stream = File.Open(filename, FileMode.Open))
                                 {
-                                    XmlSerializer x = new XmlSerializer(typeof(High_Score));
+                                    XmlSerializer serializer = new XmlSerializer(typeof(High_Score));
                                     // Replaces the default instance built above.
-                                    highScores = (High_Score)x.Deserialize(stream);
+                                    highScores = (High_Score)serializer.Deserialize(stream);
                                     stream.Close();
                                 }
                             }
@@ -160,11 +160,11 @@ namespace BailoutExtreme
         {
             const string message = "Are you sure you want to clear the high scores?";
 
-            MessageBoxScreen confirmQuitMessageBox = new MessageBoxScreen(message);
+            MessageBoxScreen confirmClearMessageBox = new MessageBoxScreen(message);
 
-            confirmQuitMessageBox.Accepted += confirmClearSelected;
+            confirmClearMessageBox.Accepted += confirmClearSelected;
 
-            ScreenManager.AddScreen(confirmQuitMessageBox, ControllingPlayer);
+            ScreenManager.AddScreen(confirmClearMessageBox, ControllingPlayer);
         }
 
         /// <summary>
@@ -214,13 +214,13 @@ namespace BailoutExtreme
 
             for (int i = 0; i < 5; i++)
             {
-                String tempString = highScores.PlayerNames[i];
-                String tempInt = highScores.Values[i].ToString();
+                String name = highScores.PlayerNames[i];
+                String score = highScores.Values[i].ToString();
 
                 // Y is 470 - 50*i, so entry 0 (10 points by default) is drawn lowest and entry 4
                 // highest, at 270.
-                DrawShadowedString(menuFont, tempString, new Vector2(400.0f, 470 - (50 * i)), Color.BurlyWood);
-                DrawShadowedString(menuFont, tempInt, new Vector2(900.0f, 470 - (50 * i)), Color.BurlyWood);
+                DrawShadowedString(menuFont, name, new Vector2(400.0f, 470 - (50 * i)), Color.BurlyWood);
+                DrawShadowedString(menuFont, score, new Vector2(900.0f, 470 - (50 * i)), Color.BurlyWood);
 
             }
 

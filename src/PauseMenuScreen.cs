@@ -22,15 +22,15 @@ namespace BailoutExtreme
             IsPopup = true;
 
             Vector2 restartLocation = new Vector2(100f, 0f);
-            MenuEntry MenuEntry = new MenuEntry("Resume Game", restartLocation, "red", "white");
+            MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", restartLocation, "red", "white");
             MenuEntry quitGameMenuEntry = new MenuEntry("Quit Game", restartLocation, "red", "white");
 
             // Resume reuses the cancel handler, so selecting it and pressing back do the same
             // thing.
-            MenuEntry.Selected += OnCancel;
+            resumeGameMenuEntry.Selected += OnCancel;
             quitGameMenuEntry.Selected += QuitGameMenuEntrySelected;
 
-            MenuEntries.Add(MenuEntry);
+            MenuEntries.Add(resumeGameMenuEntry);
             MenuEntries.Add(quitGameMenuEntry);
         }
 
