@@ -28,21 +28,21 @@ namespace BailoutExtreme
         {
             
 
-            Vector2 pstartMenuEntryPosition = new Vector2(500, 500);
-            Vector2 pexitMenuEntryPosition = new Vector2(590, 500);
+            Vector2 startMenuEntryPosition = new Vector2(500, 500);
+            Vector2 exitMenuEntryPosition = new Vector2(590, 500);
 
             // Create our menu entries.
-            MenuEntry _startGameMenuEntry = new MenuEntry("Press Start", pstartMenuEntryPosition, "red", "black");
-            MenuEntry exitMenuEntry = new MenuEntry("Exit", pexitMenuEntryPosition,"red","black");
+            MenuEntry pressStartMenuEntry = new MenuEntry("Press Start", startMenuEntryPosition, "red", "black");
+            MenuEntry exitMenuEntry = new MenuEntry("Exit", exitMenuEntryPosition,"red","black");
 
             // Hook up menu event handlers.
-            _startGameMenuEntry.Selected += new EventHandler<
+            pressStartMenuEntry.Selected += new EventHandler<
             PlayerIndexEventArgs>(PressStartMenuEntry);
             exitMenuEntry.Selected += new EventHandler<
             PlayerIndexEventArgs>(OnCancel);
 
             // Add entries to the menu.
-            MenuEntries.Add(_startGameMenuEntry);
+            MenuEntries.Add(pressStartMenuEntry);
 
             
         }
@@ -70,7 +70,7 @@ namespace BailoutExtreme
             }
             else
             {
-                loadHighScores();
+                selectStorageDevice();
             }
             
             
@@ -105,7 +105,7 @@ namespace BailoutExtreme
 
 
 
-        private static void loadHighScores()
+        private static void selectStorageDevice()
         {
 
 
@@ -113,15 +113,15 @@ namespace BailoutExtreme
             {
                 // A null result skips EndShowStorageDeviceSelector and reuses the device already
                 // held.
-                LoadHighScoresCallBack(null);
+                SelectStorageDeviceCallBack(null);
             }
             else
             {
-                Guide.BeginShowStorageDeviceSelector(new AsyncCallback(LoadHighScoresCallBack), null);
+                Guide.BeginShowStorageDeviceSelector(new AsyncCallback(SelectStorageDeviceCallBack), null);
             }
 
         }
-        private static void LoadHighScoresCallBack(IAsyncResult result)
+        private static void SelectStorageDeviceCallBack(IAsyncResult result)
         {
             if ((result != null) && (result.IsCompleted))
             {
