@@ -84,7 +84,7 @@ namespace BailoutExtreme
         /// milliseconds part (0..999) of total game time, so spawns in the same millisecond share
         /// an x.
         /// </summary>
-        int randomNumber2(int min, int max, int randseed)
+        int seededRandomNumber(int min, int max, int randseed)
         {
             Random r = new Random(randseed);
             return r.Next(min, max);
@@ -116,7 +116,7 @@ namespace BailoutExtreme
                 {
                     // wait is true, so each figure's start delay is x % 5 seconds, which spreads
                     // the figures out.
-                    Guys.Add(new FallingGuy(content, 0, randomNumber2(0, 1280, gameTime.TotalGameTime.Milliseconds), true));
+                    Guys.Add(new FallingGuy(content, 0, seededRandomNumber(0, 1280, gameTime.TotalGameTime.Milliseconds), true));
                 }
             }
 

@@ -19,7 +19,7 @@ namespace BailoutExtreme
         #region Fields
 
         bool GamePaused;
-        static bool HS = false;
+        static bool newHighScore = false;
         ContentManager content;
         SpriteFont gameFont;
         Texture2D mHealthBar;
@@ -33,7 +33,7 @@ namespace BailoutExtreme
         SoundEffect gotBonus;
 
         GraphicsDeviceManager graphics;
-        GameComponentCollection componets;
+        GameComponentCollection components;
 
         BailoutExtreme thisgame;
 
@@ -78,7 +78,7 @@ namespace BailoutExtreme
             {
                 if (curSafe.Points > highScores.Values[i])
                 {
-                    HS = true;
+                    newHighScore = true;
                     // Inserting at i + 1 and then dropping index 0 keeps the list at five entries
                     // and still ascending. For example, with 10,20,30,40,50 and a score of 35, the
                     // score goes in at index 3 and 10 is dropped, giving 20,30,35,40,50.
@@ -277,7 +277,7 @@ namespace BailoutExtreme
             TransitionOffTime = TimeSpan.FromSeconds(.01);
 
             thisgame = BailoutExtreme.Thisgame;
-            componets = new GameComponentCollection();
+            components = new GameComponentCollection();
             graphics = thisgame.graphics;
             titleSafeArea = BailoutExtreme.GetTitleSafeArea(1f);
         }
@@ -290,7 +290,7 @@ namespace BailoutExtreme
             return rend.Next(min, max);
         }
 
-        private int randomNumber2(int min, int max, int randseed)
+        private int seededRandomNumber(int min, int max, int randseed)
         {
             // Seeded from the milliseconds of total game time, so two spawns in the same
             // millisecond get the same X position.
@@ -379,7 +379,7 @@ namespace BailoutExtreme
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            int h, k, l, n, o, p, q, r, s;
+            int bonus, k, l, n, raiderMoneyPerStage, raiderMoney, q, bombGuys, s;
             
             // Once the trial has ended, the end-of-trial screen is requested on every frame until
             // this screen goes away.
@@ -407,8 +407,6 @@ namespace BailoutExtreme
                 }
             }
 
-            var elapsedtime = gameTime.ElapsedGameTime;
-            var elapsedMs = gameTime.ElapsedGameTime.TotalSeconds;
             // Up to stage 3, three bills can be falling at once; after that the limit equals the
             // stage number.
             if ((stage < 3))
@@ -443,20 +441,19 @@ namespace BailoutExtreme
                 }
                 else { curPlayer.InFront_of_Safe = false; }
 
-                h = curPlayer.thisWallet.BonusCheck();
-                BonusString = h.ToString() + "x";
+                bonus = curPlayer.thisWallet.BonusCheck();
+                BonusString = bonus.ToString() + "x";
 
                 // BonusAlert counts down how long the "xN" bonus popup stays visible; while no
                 // popup is showing it is held at 0.75 seconds.
                 BonusAlert -= gameTime.ElapsedGameTime.Milliseconds/1000f;
                 // preBonus holds the previous frame's multiplier, so a rise triggers the sound and
                 // a popup showing the increase, for example 3 - 1 gives "x2".
-                if (h > preBonus)
+                if (bonus > preBonus)
                 {
                     gotBonus.Play();
                     newBonus = true;
-                    var y = h -preBonus;
-                    NewBonusString = "x" + y.ToString();
+                    NewBonusString = "x" + (bonus - preBonus).ToString();
                 }
 
                 if (BonusAlert < 0f){
@@ -469,7 +466,7 @@ namespace BailoutExtreme
                 {
                     // A deposit scores the wallet total times the current multiplier, for example
                     // 40 in the wallet at 3x adds 120 points.
-                    curSafe.Points += curPlayer.thisWallet.CountMoney() * h;
+                    curSafe.Points += curPlayer.thisWallet.CountMoney() * bonus;
                     curPlayer.thisWallet.AddedBonus = 0;
                     curPlayer.thisWallet.ClearWallet();
                     curPlayer.DepositRequest = false;
@@ -524,10 +521,10 @@ namespace BailoutExtreme
                         }
                         else
                         {
-                            var andr = Moneys[k].BoundingRectangle;
+                            var moneyRect = Moneys[k].BoundingRectangle;
                             // Cash is only caught while the wallet has a free slot; otherwise it
                             // keeps falling.
-                            if (andr.Intersects(curPlayer.BoundingRectangle) && curPlayer.thisWallet.ThisWallet.Count < curPlayer.thisWallet.MaxSlots)
+                            if (moneyRect.Intersects(curPlayer.BoundingRectangle) && curPlayer.thisWallet.ThisWallet.Count < curPlayer.thisWallet.MaxSlots)
                             {
                                 curPlayer.thisWallet.AddtoWallet(Moneys[k].ThisMoney);
                                 Moneys.RemoveAt(k);
@@ -585,15 +582,15 @@ namespace BailoutExtreme
                 var guysmax = MaxFallingMoney / 2 + 1;
                 if (curPlayer.HasCane)
                 {
-                    guysmax = guysmax + (int)2;
+                    guysmax = guysmax + 2;
                 }
                 if (curPlayer.HasChain)
                 {
-                    guysmax = guysmax + (int)5;
+                    guysmax = guysmax + 5;
                 }
                 if (Guys.Count < guysmax)
                 {
-                    Guys.Add(new FallingGuy(content, 0, randomNumber2(titleSafeArea.X, (titleSafeArea.X+titleSafeArea.Width),
+                    Guys.Add(new FallingGuy(content, 0, seededRandomNumber(titleSafeArea.X, (titleSafeArea.X+titleSafeArea.Width),
                         gameTime.TotalGameTime.Milliseconds), true));
                 }
 
@@ -611,7 +608,7 @@ namespace BailoutExtreme
                         }
                         if (TheHomeless[n].atSafe)
                         {
-                            TheHomeless[n].infrontofsafe += elapsedtime;
+                            TheHomeless[n].infrontofsafe += gameTime.ElapsedGameTime;
                             // The safe loses 100 life for every second a raider spends at it.
                             if (TheHomeless[n].infrontofsafe > TimeSpan.FromSeconds(1))
                             {
@@ -633,18 +630,18 @@ namespace BailoutExtreme
                     }
                 }
 
-                o = 21;
+                raiderMoneyPerStage = 21;
                 // A raider spawns once more than 21 times the stage (at least 63) in points has
                 // fallen uncaught, for example 84 at stage 4.
                 if (stage < 3)
                 {
-                    p = 3 * o;
+                    raiderMoney = 3 * raiderMoneyPerStage;
                 }
                 else
                 {
-                    p = stage * o;
+                    raiderMoney = stage * raiderMoneyPerStage;
                 }
-                if (FallenMoney > p)
+                if (FallenMoney > raiderMoney)
                 {
                     TheHomeless.Add(new Homeless(stage, content));
                     FallenMoney = 0;
@@ -675,9 +672,9 @@ namespace BailoutExtreme
                                         // One falling person is placed every 200 pixels across the
                                         // safe area, plus two more. For example, a width of 1000
                                         // gives 2 + 5 = 7.
-                                        r = (int) ( 2 + (titleSafeArea.Width / 200) );
+                                        bombGuys = 2 + (titleSafeArea.Width / 200);
                                         //created drop cube GuyBomb
-                                        for (s = 0; s < r; s++)
+                                        for (s = 0; s < bombGuys; s++)
                                         {
                                             Guys.Add(new FallingGuy(content, 0, titleSafeArea.X+(s * 200)
                                                 ,false));
@@ -693,14 +690,14 @@ namespace BailoutExtreme
                 // Only one bonus block is in play at a time.
                 if (BonusBlocks.Count < 1)
                 {
-                    BonusBlocks.Add(new BonusBlock(content, randomNumber2(titleSafeArea.X, (titleSafeArea.X+titleSafeArea.Width),
+                    BonusBlocks.Add(new BonusBlock(content, seededRandomNumber(titleSafeArea.X, (titleSafeArea.X+titleSafeArea.Width),
                     gameTime.TotalGameTime.Milliseconds)));
                 }
 
                 pre_stage = stage;
                 // Saved after the deposit, so next frame's bonus check compares against this
                 // frame's multiplier.
-                preBonus = h;
+                preBonus = bonus;
 
             }
         }
@@ -714,14 +711,13 @@ namespace BailoutExtreme
             SaveHighScores();
             death.Play();
 
-            // HS is static, so it is cleared here to keep the next game from reporting a stale
-            // high score.
-            if (HS)
+            // newHighScore is static, so it is cleared here to keep the next game from reporting a
+            // stale high score.
+            if (newHighScore)
             {
-                HS = false;
-                var goodjob="New High Score!";
+                newHighScore = false;
                 ScreenManager.AddScreen(new GameOverMenuScreen(deathby), ControllingPlayer);
-                ScreenManager.AddScreen(new MessageBoxScreen(goodjob, false), ControllingPlayer);
+                ScreenManager.AddScreen(new MessageBoxScreen("New High Score!", false), ControllingPlayer);
                    
             }
             else
@@ -799,23 +795,23 @@ namespace BailoutExtreme
                 // Draw HUD bits
                 for (int i = 0; i < (curPlayer.thisWallet.ThisWallet.Count); i++)
                 {
-                    Texture2D ThisMon = billslot;
+                    Texture2D slotTexture = billslot;
                     if (curPlayer.thisWallet.ThisWallet[i] == MoneyType.Bill)
                     {
-                       ThisMon = billslot;
+                       slotTexture = billslot;
                     }
                     else if (curPlayer.thisWallet.ThisWallet[i] == MoneyType.Coins)
                     {
-                        ThisMon = coinslot;
+                        slotTexture = coinslot;
                     }
                     else
                     {
-                        ThisMon = goldslot;
+                        slotTexture = goldslot;
                     }
                     
                     // Wallet slots are laid out three per row, starting one third of the way
                     // across the safe area. For example, slot 4 is in column 1 of row 2.
-                    spriteBatch.Draw(ThisMon, new Rectangle(titleSafeArea.X + (int)(titleSafeArea.Width / 3f + (i % 3) * walletslot.Width),
+                    spriteBatch.Draw(slotTexture, new Rectangle(titleSafeArea.X + (int)(titleSafeArea.Width / 3f + (i % 3) * walletslot.Width),
                         titleSafeArea.Y +((i / 3 + 1) * walletslot.Height), walletslot.Width, walletslot.Height), Color.White);
                 }
 
@@ -840,8 +836,7 @@ namespace BailoutExtreme
                 {
                     if (TheHomeless[i] != null)
                     {
-                        var theeffect = SpriteEffects.None;
-                        TheHomeless[i].Draw(gameTime, spriteBatch, theeffect);
+                        TheHomeless[i].Draw(gameTime, spriteBatch, SpriteEffects.None);
                     }
                 }
                 for (int i = 0; i < Moneys.Count; i++)
@@ -884,7 +879,7 @@ namespace BailoutExtreme
             string CashDisplay = "$" + curSafe.Points.ToString();
             string Stagedisplay = "Stage: " + stage.ToString();
             float hudSize = hudFont.MeasureString(CashDisplay).Y;
-            string CountDowm = Thisround.Seconds.ToString();
+            string CountDown = Thisround.Seconds.ToString();
 
             // Alternates between two colors every 100 milliseconds to make the bonus popup flash.
             if ((gameTime.TotalGameTime.Milliseconds % 200) < 100)
@@ -902,7 +897,7 @@ namespace BailoutExtreme
                 hudSize), Color.White);
 
             // Draw countDown
-            DrawShadowedString(hudFont, CountDowm, Top + new Vector2(titleSafeArea.Width -(CountDowm.Length * 30), hudSize), Color.White);
+            DrawShadowedString(hudFont, CountDown, Top + new Vector2(titleSafeArea.Width -(CountDown.Length * 30), hudSize), Color.White);
             DrawShadowedString(hudFont, BonusString, Top + new Vector2(titleSafeArea.Width /3f-20-BonusString.Length*26, 
                 (int)(hudSize*1.5)), Color.White);
 
@@ -914,7 +909,7 @@ namespace BailoutExtreme
             }
             else if (Thisround.Seconds <= 5)
             {
-                DrawShadowedString(bigFont, CountDowm, Top + new Vector2(center.X - 50, center.Y - 100), Color.White);
+                DrawShadowedString(bigFont, CountDown, Top + new Vector2(center.X - 50, center.Y - 100), Color.White);
             }
 
             spriteBatch.End();
