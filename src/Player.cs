@@ -38,7 +38,7 @@ namespace BailoutExtreme
         public bool HasArmor;
         public bool HasCane;
         public bool HasChain;
-        public bool Stimluate;
+        public bool Stimulate;
         public TimeSpan Invincibletime;
       
 
@@ -80,7 +80,7 @@ namespace BailoutExtreme
         private Town ThisTown;
 
 
-        private bool wasRTrigPressed = false;
+        private bool wasKickPressed = false;
         private bool wasDepositRequest = false;
         public bool DepositRequest;
         private bool isPunching;
@@ -221,7 +221,7 @@ namespace BailoutExtreme
             HasArmor = false;
             HasCane = false;
             HasChain = false;
-            Stimluate = false;
+            Stimulate = false;
             // The boost tank is measured in milliseconds: a full tank of 400 lasts 400 ms of held
             // jump.
             MaxSpeedTime = 400;
@@ -272,7 +272,7 @@ namespace BailoutExtreme
         public void Update(GameTime gameTime)
         {
             //update speeds based off currency (the more money carried, the slower the player)
-            float speedmod = 0.8f + (1 - (float)thisWallet.ThisWallet.Count / (float)thisWallet.MaxSlots);
+            float speedmod = 0.8f + (1 - (float)thisWallet.ThisWallet.Count / thisWallet.MaxSlots);
             // speedmod runs from 1.8 with an empty wallet down to 0.8 with every slot filled. One
             // coin in three slots gives 0.8 + 0.667 = 1.467.
             MaxMoveSpeed = StartMaxSpeed * speedmod;
@@ -318,7 +318,7 @@ namespace BailoutExtreme
                 {
                     // The kick holds its last frame for 0.3 s. Only the millisecond component of
                     // the elapsed time is used.
-                    punchTimer -= (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+                    punchTimer -= gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
                     if (punchTimer <= 0.0f)
                     {
                         punchfinished = true;
@@ -389,7 +389,7 @@ namespace BailoutExtreme
             else
             {
                 // Clamped to 0..MaxHealth, so a negative hurtvalue heals up to MaxHealth.
-                PlayerLife = (int)MathHelper.Clamp(PlayerLife - hurtvalue, 0, MaxHealth);
+                PlayerLife = MathHelper.Clamp(PlayerLife - hurtvalue, 0, MaxHealth);
                 if (PlayerLife <= 0)
                     PlayerAlive = false;
             }
@@ -421,8 +421,7 @@ namespace BailoutExtreme
                 flip = SpriteEffects.None;
             }
 
-            Color color = Color.White;
-            sprite.Draw(gameTime, spriteBatch, PlayerPosition, flip, color, 1.0f);
+            sprite.Draw(gameTime, spriteBatch, PlayerPosition, flip, Color.White, 1.0f);
 
             if (HasCane)
             {
@@ -502,29 +501,29 @@ namespace BailoutExtreme
         }
 
         /// <summary>
-        /// This receives the horizontal input despite the parameter name. It returns BoostSpeed
-        /// when jump is held, input is non-zero and boost remains. It returns the input unchanged
-        /// when jump is held but that test fails, and 0 when jump is not held.
+        /// Returns BoostSpeed when jump is held, the horizontal input is non-zero and boost
+        /// remains. It returns the input unchanged when jump is held but that test fails, and 0
+        /// when jump is not held.
         /// </summary>
-        private float DoJump(float velocityY, GameTime gameTime)
+        private float DoJump(float horizontalInput, GameTime gameTime)
         {
 
             if (isJumping)
             {
                 // Begin or continue a jump
-                if (Math.Abs(velocityY) > 0.0f && SpeedTime > 0)
+                if (Math.Abs(horizontalInput) > 0.0f && SpeedTime > 0)
                 {
-                    velocityY = BoostSpeed;
+                    horizontalInput = BoostSpeed;
                 }
             }
             else
             {
-                velocityY = 0;
+                horizontalInput = 0;
             }
 
             wasJumping = isJumping;
 
-            return velocityY; 
+            return horizontalInput; 
         }
 
         private void HandleCollisions()
@@ -540,20 +539,20 @@ namespace BailoutExtreme
                 {
                     // The limits are 20 px inside SafeArea and apply to the position point, not
                     // the bounding box. With X 0 and width 1280, X 1270 is pushed back to 1260.
-                    int pentratelength_R = (int)PlayerPosition.X - (SafeArea.X + SafeArea.Width - 20);
-                    int pentratelength_L = (SafeArea.X+20) - (int)PlayerPosition.X;
+                    int penetrationRight = (int)PlayerPosition.X - (SafeArea.X + SafeArea.Width - 20);
+                    int penetrationLeft = (SafeArea.X+20) - (int)PlayerPosition.X;
 
-                    if (pentratelength_R > 0)
-                        PlayerPosition = new Vector2(PlayerPosition.X-pentratelength_R, PlayerPosition.Y);
+                    if (penetrationRight > 0)
+                        PlayerPosition = new Vector2(PlayerPosition.X-penetrationRight, PlayerPosition.Y);
                     else
-                        PlayerPosition = new Vector2(PlayerPosition.X+pentratelength_L, PlayerPosition.Y);
+                        PlayerPosition = new Vector2(PlayerPosition.X+penetrationLeft, PlayerPosition.Y);
                 }
 
             //Collision with the ground
                 if (PlayerPosition.Y > ground)
                 {
-                    int pentratelength = (int)PlayerPosition.Y - ground;
-                    PlayerPosition = new Vector2(PlayerPosition.X, PlayerPosition.Y-pentratelength);
+                    int penetration = (int)PlayerPosition.Y - ground;
+                    PlayerPosition = new Vector2(PlayerPosition.X, PlayerPosition.Y-penetration);
 
                     // Landing needs both that this step went below the ground line and that the
                     // previous frame's box bottom was at or above it.
@@ -567,15 +566,13 @@ namespace BailoutExtreme
             previousBottom = bounds.Bottom;
         }
     public void GetInput(
-            KeyboardState KeyboardState, GamePadState GamePadState)
+            KeyboardState keyboard, GamePadState gamepad)
         {
             // While punching, input is ignored and the edge states freeze. A button held since
             // before the punch cannot retrigger, and a press and release during the punch is lost.
             if (!isPunching)
             {
                 // Get analog horizontal movement.
-                GamePadState gamepad = GamePadState;
-                KeyboardState keyboard = KeyboardState;
                 movement = gamepad.ThumbSticks.Left.X * MoveStickScale;
 
                 // Stick dead zone of 0.5. The D-pad and keys override the stick with full ±1, and
@@ -600,7 +597,7 @@ namespace BailoutExtreme
                     keyboard.IsKeyDown(Keys.Up);
 
 
-                bool depsetpressed =
+                bool depositPressed =
                     gamepad.IsButtonDown(Buttons.X) ||
                     keyboard.IsKeyDown(Keys.Enter);
 
@@ -608,30 +605,30 @@ namespace BailoutExtreme
                 // the request must reset it.
                 if (!wasDepositRequest)
                 {
-                    if (depsetpressed)
+                    if (depositPressed)
                     {
                         DepositRequest = true;
                     }
                 }
 
-                wasDepositRequest = depsetpressed;
+                wasDepositRequest = depositPressed;
 
-                bool RTrig =
+                bool kickPressed =
                     gamepad.IsButtonDown(Buttons.B) ||
                     keyboard.IsKeyDown(Keys.Space);
 
 
 
                 // A punch starts only on the press edge, so holding the button gives one punch.
-                if (!wasRTrigPressed)
+                if (!wasKickPressed)
                 {
-                    if (RTrig)
+                    if (kickPressed)
                     {
                         isPunching = true;
                     }
                 }
 
-                wasRTrigPressed = RTrig;
+                wasKickPressed = kickPressed;
             }
         }
     }
