@@ -45,13 +45,13 @@ namespace BailoutExtreme
         /// <summary>
         /// Questions whether to add the Cash
         /// </summary>
-        /// <param name="addit">The amount to add</param>
-        public void AddtoWallet(MoneyType addit)
+        /// <param name="money">The money to add</param>
+        public void AddtoWallet(MoneyType money)
         {
             // Once the wallet is full, further items are silently dropped.
             if (InWallet.Count < Maxslots)
             {
-                InWallet.Add(addit);
+                InWallet.Add(money);
             }
         }
         /// <summary>
@@ -105,11 +105,11 @@ namespace BailoutExtreme
 
             // Only complete groups of three consecutive items, in the order they were added, are
             // scored; leftover items (count % 3) never count.
-            int number2 = count / 3;
+            int triples = count / 3;
 
             int checkingCountStart = 0;
 
-            for (int i = 0; i < number2; i++)
+            for (int i = 0; i < triples; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
@@ -163,28 +163,28 @@ namespace BailoutExtreme
         /// <returns>Returns the value of the type of dollar you are checking</returns>
         public static int CheckPoints(MoneyType thistype)
         {
-            int updatedamount;
+            int points;
 
             // Per-item values are 6, 12 and 20; any other value is worth 0.
             if (thistype == MoneyType.Bill)
             {
-                updatedamount = 6;
+                points = 6;
             }
             else if (thistype == MoneyType.Coins)
             {
-                updatedamount = 12;
+                points = 12;
             }
             else if (thistype == MoneyType.Gold)
             {
-                updatedamount = 20;
+                points = 20;
             }
             else
             {
-                updatedamount = 0;
+                points = 0;
             }
 
 
-            return updatedamount;
+            return points;
         }
 
     }
