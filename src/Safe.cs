@@ -29,14 +29,14 @@ namespace BailoutExtreme
             set { points = value; }
         }
 
-        Vector2 moneyposition;
+        Vector2 safeposition;
 
         public Vector2 SafePos
         {//access the position of the safe
-            get { return moneyposition; }
+            get { return safeposition; }
             set
             {
-                moneyposition = value;
+                safeposition = value;
             }
          }
 
@@ -120,7 +120,7 @@ namespace BailoutExtreme
         /// <param name="spriteBatch">The sprite batch</param>
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            sprite.Draw(gameTime, spriteBatch, moneyposition, SpriteEffects.None, Color.White, 1f);
+            sprite.Draw(gameTime, spriteBatch, safeposition, SpriteEffects.None, Color.White, 1f);
         }
 
         

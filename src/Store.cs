@@ -18,16 +18,16 @@ namespace BailoutExtreme
         ContentManager content;
         AnimationPlayer sprite;
 
-        Animation safeAnimation;
+        Animation storeAnimation;
 
-        Vector2 moneyposition;
+        Vector2 storeposition;
 
         Rectangle localBounds;
 
-        public Vector2 SafePos
+        public Vector2 StorePos
         {
-            get { return moneyposition; }
-            set { moneyposition = value; }
+            get { return storeposition; }
+            set { storeposition = value; }
         }
 
         /// <summary>
@@ -39,8 +39,8 @@ namespace BailoutExtreme
             {
                 // Position minus the sprite origin gives the frame's top-left corner, and
                 // localBounds is offset from that corner.
-                int left = (int)Math.Round(SafePos.X - sprite.Origin.X) + localBounds.X;
-                int top = (int)Math.Round(SafePos.Y - sprite.Origin.Y) + localBounds.Y;
+                int left = (int)Math.Round(StorePos.X - sprite.Origin.X) + localBounds.X;
+                int top = (int)Math.Round(StorePos.Y - sprite.Origin.Y) + localBounds.Y;
 
                 return new Rectangle(left, top, localBounds.Width, localBounds.Height);
             }
@@ -49,32 +49,32 @@ namespace BailoutExtreme
         public Store(ContentManager Content, Vector2 startingloc)
         {
             content = Content;
-            SafePos = startingloc;
+            StorePos = startingloc;
             LoadContent();
         }
 
         public void Update(GameTime gameTime)
         {
-            sprite.PlayAnimation(safeAnimation);
+            sprite.PlayAnimation(storeAnimation);
 
         }
 
         public void LoadContent()
         {
-            safeAnimation = new Animation(content.Load<Texture2D>("GameImages/store"), 0.1f, true, 1);
+            storeAnimation = new Animation(content.Load<Texture2D>("GameImages/store"), 0.1f, true, 1);
             // The box is half the frame in each dimension, centred horizontally and resting on the
             // frame bottom. A 200x100 frame gives a 100x50 box at (50, 50).
-            int width = (int)(safeAnimation.FrameWidth * 0.5);
-            int left = (safeAnimation.FrameWidth - width) / 2;
-            int height = (int)(safeAnimation.FrameHeight * 0.5);
-            int top = safeAnimation.FrameHeight - height;
+            int width = (int)(storeAnimation.FrameWidth * 0.5);
+            int left = (storeAnimation.FrameWidth - width) / 2;
+            int height = (int)(storeAnimation.FrameHeight * 0.5);
+            int top = storeAnimation.FrameHeight - height;
             localBounds = new Rectangle(left, top, width, height);
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
             // Draw that sprite.
-            sprite.Draw(gameTime, spriteBatch, moneyposition, SpriteEffects.None, Color.White, .5f);
+            sprite.Draw(gameTime, spriteBatch, storeposition, SpriteEffects.None, Color.White, .5f);
         }
     }
 }
