@@ -19,10 +19,6 @@ namespace BailoutExtreme
 
         private int BonusAmount;
 
-        /// <summary>
-        /// Also used as a divisor of milliseconds in Update, which turns the wait timer into
-        /// seconds.
-        /// </summary>
         private const float GravityAcceleration = 1000.0f;
         private float MaxFallSpeed = 1000.0f;
 
@@ -113,7 +109,7 @@ namespace BailoutExtreme
             sprite.PlayAnimation(fallAnimation);
 
             // Milliseconds divided by 1000 gives seconds, so waitTimer counts down in seconds.
-            waitTimer -= gameTime.ElapsedGameTime.Milliseconds / GravityAcceleration;
+            waitTimer -= gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
 
             float elapsed;
 
