@@ -330,14 +330,14 @@ namespace BailoutExtreme
                 {
 
                     // time current
-                    float lifetime = p.TimeSinceStart / p.Lifetime;
+                    float normalizedLifetime = p.TimeSinceStart / p.Lifetime;
                     // Fades in and back out over the particle's life, using the elapsed fraction
                     // t: t = 0 gives alpha 0, t = 0.25 gives 0.75, t = 0.5 gives 1, t = 1 gives 0.
-                    float sin = 4 * lifetime * (1 - lifetime);
-                    Color color = new Color(new Vector4(1, 1, 1, (sin)));
+                    float alpha = 4 * normalizedLifetime * (1 - normalizedLifetime);
+                    Color color = new Color(new Vector4(1, 1, 1, alpha));
                     // Grows from 75% to 100% of the base scale; a base of 0.2 at half life draws
                     // at 0.175.
-                    float scale = p.Scale * (.75f + .25f * lifetime);
+                    float scale = p.Scale * (.75f + .25f * normalizedLifetime);
 
                     spriteBatch.Draw(texture, p.Position,
                        null, color,
