@@ -282,11 +282,11 @@ namespace BailoutExtreme
                                                titleSafeArea.Y + titleSafeArea.Height / 2);
 
             string totalPointsValue = "Money: $" + curSafe.Points.ToString();
-            string bonusValue = "Return to game.";
+            string doneShoppingText = "Return to game.";
 
 
             float hudvspace = hudFont.MeasureString(totalPointsValue).Y;
-            Color tempColor;
+            Color priceColor;
 
             // Only the highlighted entry's details are drawn. Entries that were never added are
             // null, hence the null checks. The price is white when affordable and red otherwise.
@@ -295,20 +295,20 @@ namespace BailoutExtreme
             {
                 if (costofWallet <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
-                int nc = curPlayer.thisWallet.MaxSlots + 1;
+                int nextSlots = curPlayer.thisWallet.MaxSlots + 1;
                 if (curPlayer.thisWallet.MaxSlots < MaxWalletSlots)
                 {
                     DrawShadowedString(menuFont, "$" + costofWallet.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
-                    DrawShadowedString(menuFont, "Increase wallet \nslots to " + nc.ToString() + ".",
+                    DrawShadowedString(menuFont, "Increase wallet \nslots to " + nextSlots.ToString() + ".",
                         hudLocation + new Vector2(640, hudvspace * 5), Color.White);
                 }
                 else
@@ -321,18 +321,17 @@ namespace BailoutExtreme
             {
                 if (costofArmor <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
-                int nc = curPlayer.thisWallet.MaxSlots;
                 if (!curPlayer.HasArmor)
                 {
                     DrawShadowedString(menuFont, "$" + costofArmor.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
                     DrawShadowedString(menuFont, "One free hit.",
                         hudLocation + new Vector2(640, hudvspace * 5), Color.White);
@@ -347,22 +346,22 @@ namespace BailoutExtreme
             {
                 if (costofTime <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
                 // Shows the round time that the next purchase would give.
-                int nc = curPlayer.NextRoundTime + 5;
+                int nextRoundTime = curPlayer.NextRoundTime + 5;
                 if (curPlayer.NextRoundTime < MaxTime)
                 {
                     DrawShadowedString(menuFont, "$" + costofTime.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
                     DrawShadowedString(menuFont, "Increase round \ntime to " +
-                        nc.ToString() + ".", hudLocation + new Vector2(640, hudvspace * 5), Color.White);
+                        nextRoundTime.ToString() + ".", hudLocation + new Vector2(640, hudvspace * 5), Color.White);
                 }
                 else
                 {
@@ -374,17 +373,17 @@ namespace BailoutExtreme
             {
                 if (costofSpeedBoost <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
                 if (curPlayer.MaxBoost < MaxBoost)
                 {
                     DrawShadowedString(menuFont, "$" + costofSpeedBoost.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
                     DrawShadowedString(menuFont, "Increase speed \nboost time.",
                         hudLocation + new Vector2(640, hudvspace * 5), Color.White);
@@ -399,17 +398,17 @@ namespace BailoutExtreme
             {
                 if (costofCane <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
                 if (!curPlayer.HasCane)
                 {
                     DrawShadowedString(menuFont, "$" + costofCane.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
                     DrawShadowedString(menuFont, "Get a fancy cane.",
                         hudLocation + new Vector2(640, hudvspace * 5), Color.White);
@@ -424,17 +423,17 @@ namespace BailoutExtreme
             {
                 if (costofChain <= curSafe.Points)
                 {
-                    tempColor = Color.White;
+                    priceColor = Color.White;
                 }
                 else
                 {
-                    tempColor = Color.Red;
+                    priceColor = Color.Red;
                 }
 
                 if (!curPlayer.HasChain)
                 {
                     DrawShadowedString(menuFont, "$" + costofChain.ToString(), hudLocation + new
-                        Vector2(640, hudvspace * 4), tempColor);
+                        Vector2(640, hudvspace * 4), priceColor);
 
                     DrawShadowedString(menuFont, "Get a fancy chain.",
                         hudLocation + new Vector2(640, hudvspace * 5), Color.White);
@@ -448,7 +447,7 @@ namespace BailoutExtreme
             else
             {
                 // Reached when "Done Shopping" is highlighted.
-                DrawShadowedString(menuFont, bonusValue, hudLocation + new
+                DrawShadowedString(menuFont, doneShoppingText, hudLocation + new
                    Vector2(640, hudvspace * 5), Color.White);                         
             }
 
