@@ -41,28 +41,28 @@ namespace BailoutExtreme
         }
 
         bool ICE;
-        string Start_specailInstrc;
-        string Finish_specailInstrc;
+        string startInstruction;
+        string finishInstruction;
 
         /// <summary>
         /// Adds an Alcohol to the Drink
         /// </summary>
-        /// <param name="mixy">The Alcohol Type</param>
+        /// <param name="alcohol">The Alcohol Type</param>
         /// <param name="amount">The amount to add (float)</param>
-        public void AddAlcohol(Alcohol mixy, float amount)
+        public void AddAlcohol(Alcohol alcohol, float amount)
         {
-            alco.Add(mixy);
+            alco.Add(alcohol);
             alcoamt.Add(amount);
         }
 
         /// <summary>
         /// Adds an Mixer to the Drink
         /// </summary>
-        /// <param name="mixy">The Mixer Type (Soda,etc)</param>
+        /// <param name="mixer">The Mixer Type (Soda,etc)</param>
         /// <param name="amount">The amount to add (float)</param>
-        public void AddMixer(Mixer mixy, float amount)
+        public void AddMixer(Mixer mixer, float amount)
         {
-            mix.Add(mixy);
+            mix.Add(mixer);
             mixamt.Add(amount);
         }
 
@@ -87,21 +87,21 @@ namespace BailoutExtreme
         /// <summary>
         /// Adds an Instructional Set to the Start of the Drink
         /// </summary>
-        /// <param name="specail">The String type of Message</param>
-        public void AddStartInst(string specail)
+        /// <param name="instruction">The String type of Message</param>
+        public void AddStartInst(string instruction)
         {
             // Only one start instruction is kept; a later call replaces the earlier one.
-            Start_specailInstrc = specail;
+            startInstruction = instruction;
         }
 
         /// <summary>
         /// Adds an Instructional Set of the End of the Drink
         /// </summary>
-        /// <param name="specail">The String type of message</param>
-        public void AddFinishInst(string specail)
+        /// <param name="instruction">The String type of message</param>
+        public void AddFinishInst(string instruction)
         {
             // Only one finish instruction is kept; a later call replaces the earlier one.
-            Finish_specailInstrc = specail;
+            finishInstruction = instruction;
         }
 
         /// <summary>
@@ -123,108 +123,108 @@ namespace BailoutExtreme
         /// <returns></returns>
         public string ReturnDrink()
         {
-            string Recipie;
-            char character = '_';
+            string recipe;
+            char underscore = '_';
             char space = ' ';
-            Recipie = "No ingredients listed";
+            recipe = "No ingredients listed";
             // A drink with only dashes or garnishes still returns "No ingredients listed".
             if (alco.Count != 0 || mix.Count != 0)
             {
-                Recipie = "";
+                recipe = "";
                 if (ICE)
                 {
                     // Underscores in enum names become spaces in the printed text.
-                    Recipie += "Start with a " + glass.ToString().Replace(character, space) + " Glass full of ice.\n";
+                    recipe += "Start with a " + glass.ToString().Replace(underscore, space) + " Glass full of ice.\n";
                 }
                 else
                 {
-                    Recipie += "Start with a " + glass.ToString().Replace(character, space) + " Glass.\n";
+                    recipe += "Start with a " + glass.ToString().Replace(underscore, space) + " Glass.\n";
                 }
-                if (Start_specailInstrc != null)
+                if (startInstruction != null)
                 {
-                    Recipie += "\n" + Start_specailInstrc + "\n";
+                    recipe += "\n" + startInstruction + "\n";
                 }
                 for (int i = 0; i < alco.Count; i++)
                 {
-                    Alcohol alcwill = alco[i];
-                    string stringwill = alcwill.ToString();
+                    Alcohol alcohol = alco[i];
+                    string name = alcohol.ToString();
                     // Amounts are sentinels compared exactly: 0.25, 0.5 and 0.75 print as
                     // fractions, 99 means fill the glass and 50 means fill it halfway. Any other
                     // value prints as a plain number of ounces.
                     if (alcoamt[i] == .25f)
                     {
-                        Recipie += "1/4 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "1/4 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (alcoamt[i] == .5f)
                     {
-                        Recipie += "1/2 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "1/2 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (alcoamt[i] == .75f)
                     {
-                        Recipie += "3/4 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "3/4 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (alcoamt[i] == 99f)
                     {
-                        Recipie += "Fill glass with " + stringwill.Replace(character, space) + "\n";
+                        recipe += "Fill glass with " + name.Replace(underscore, space) + "\n";
                     }
                     else if (alcoamt[i] == 50)
                     {
-                        Recipie += "Fill glass halfway with " + stringwill.Replace(character, space) + "\n";
+                        recipe += "Fill glass halfway with " + name.Replace(underscore, space) + "\n";
                     }
                     else
                     {
-                        Recipie += alcoamt[i].ToString() + "oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += alcoamt[i].ToString() + "oz " + name.Replace(underscore, space) + "\n";
 
                     }
                 }
                 // Mixers use the same amount codes as the alcohols above.
                 for (int j = 0; j < mix.Count; j++)
                 {
-                    Mixer mixwill = mix[j];
-                    string stringwill = mixwill.ToString();
+                    Mixer mixer = mix[j];
+                    string name = mixer.ToString();
                     if (mixamt[j] == .25f)
                     {
-                        Recipie += "1/4 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "1/4 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (mixamt[j] == .5f)
                     {
-                        Recipie += "1/2 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "1/2 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (mixamt[j] == .75f)
                     {
-                        Recipie += "3/4 oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += "3/4 oz " + name.Replace(underscore, space) + "\n";
                     }
                     else if (mixamt[j] == 99f)
                     {
-                        Recipie += "Fill glass with " + stringwill.Replace(character, space) + "\n";
+                        recipe += "Fill glass with " + name.Replace(underscore, space) + "\n";
                     }
                     else if (mixamt[j] == 50)
                     {
-                        Recipie += "Fill glass halfway with " + stringwill.Replace(character, space) + "\n";
+                        recipe += "Fill glass halfway with " + name.Replace(underscore, space) + "\n";
                     }
                     else
                     {
-                        Recipie += mixamt[j].ToString() + "oz " + stringwill.Replace(character, space) + "\n";
+                        recipe += mixamt[j].ToString() + "oz " + name.Replace(underscore, space) + "\n";
                     }
                 }
                 for (int j = 0; j < dashes.Count; j++)
                 {
-                    Dash mixwill = dashes[j];
-                    string stringwill = mixwill.ToString();
-                    Recipie += "A dash of " + stringwill.Replace(character, space) + "\n";
+                    Dash dash = dashes[j];
+                    string name = dash.ToString();
+                    recipe += "A dash of " + name.Replace(underscore, space) + "\n";
                 }
                 // Each garnish goes on its own line with a blank line before it, and the last line
                 // has no trailing newline.
                 for (int k = 0; k < garnishes.Count; k++)
                 {
-                    Recipie += "\nGarnish with a " + (garnishes[k].ToString()).Replace(character, space);
+                    recipe += "\nGarnish with a " + (garnishes[k].ToString()).Replace(underscore, space);
                 }
-                if (Finish_specailInstrc != null)
+                if (finishInstruction != null)
                 {
-                    Recipie += "\n" + Finish_specailInstrc;
+                    recipe += "\n" + finishInstruction;
                 }
             }
-            return Recipie;
+            return recipe;
         }
     }
 }
