@@ -93,7 +93,7 @@ namespace BailoutExtreme
             localBounds = new Rectangle(left, top, width, height);
         }
 
-        public void Update(GameTime gameTime, float GamerPos)
+        public void Update(GameTime gameTime, float playerX)
         {
             // This is cleared every update. It is true only in updates where the last death frame
             // is showing.
